@@ -8,9 +8,6 @@ using UnityEngine;
 /// </summary>
 public class PlayerMag_Rb : MonoBehaviour
 {
-    // 极性
-    public enum Polarity { N = 0, S = 1 }
-
     [Header("SCube / NCube 层")]
     // sCube 图层
     public LayerMask sCubeLayer;
