@@ -127,9 +127,9 @@ public class MagField : ItemBase
                 }
 
                 float antiFloatFactor = 0.3f; // 飘浮微飞系数 (0 ~ 0.5 较合适)
-                // This force points along Physics2D.gravity, adding 30% to the body's weight. With
-                // mass 1, scale 1 and default gravity, that is about 2.94 N downward.
-                Vector2 neutralizeForce = Physics2D.gravity * rb.gravityScale * rb.mass * antiFloatFactor;
+                // This force points against Physics2D.gravity, lifting 30% of the body's weight. With
+                // mass 1, scale 1 and default gravity, that is about 2.94 N upward.
+                Vector2 neutralizeForce = -Physics2D.gravity * rb.gravityScale * rb.mass * antiFloatFactor;
                 rb.AddForce(neutralizeForce, ForceMode2D.Force);
             }
             return;

@@ -21,8 +21,6 @@ public class ObItemMagUp : ItemBase
         // 改变当前的状态色
         magComp.UpdateMagnetColor();
 
-        magComp.isReset = true; // 强化后重置磁场状态
-
         // 3. 销毁这个道具
         Destroy(gameObject);
     }
