@@ -104,8 +104,7 @@ public class ExampleScene
 
         new GameObject("WorldStateManager").AddComponent<WorldStateManager>();
 
-        GameObject cam = Make("Main Camera", 10f, 6f, 0);
-        cam.tag = "MainCamera";
+        GameObject cam = new GameObject("Main Camera") { tag = "MainCamera" };
         cam.transform.position = new Vector3(10f, 6f, -10f);
         camera = cam.AddComponent<Camera>();
         camera.orthographicSize = 6f;

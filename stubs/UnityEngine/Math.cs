@@ -47,8 +47,6 @@ namespace UnityEngine
 
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 
-        public static Vector3 zero => new Vector3(0f, 0f, 0f);
-
         public static float Distance(Vector3 a, Vector3 b)
         {
             Vector3 d = a - b;

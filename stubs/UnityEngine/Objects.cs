@@ -136,8 +136,7 @@ namespace UnityEngine
     public static class Time
     {
         // The player loop's fixed frame step.
-        public static float deltaTime { get; internal set; } = 0.02f;
-        public static float time { get; internal set; }
+        public static float deltaTime => 0.02f;
         public static int frameCount { get; internal set; }
     }
 

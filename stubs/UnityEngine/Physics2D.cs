@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D { Force, Impulse }
+    public enum ForceMode2D { Force }
 
     public struct LayerMask
     {
@@ -42,22 +42,17 @@ namespace UnityEngine
             set => transform.position = new Vector3(value.x, value.y, transform.position.z);
         }
 
-        // Force acts over the next step; Impulse changes the velocity at once.
-        public void AddForce(Vector2 f, ForceMode2D mode = ForceMode2D.Force)
-        {
-            if (mode == ForceMode2D.Force) force += f;
-            else velocity += f / mass;
-        }
+        // The force acts over the next step.
+        public void AddForce(Vector2 f, ForceMode2D mode = ForceMode2D.Force) => force += f;
     }
 
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
 
         internal virtual Vector2 Size => Vector2.zero;
 
-        public Bounds bounds => new Bounds(transform.position + (Vector3)offset, Size);
+        public Bounds bounds => new Bounds(transform.position, Size);
         public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
     }
 

@@ -18,7 +18,7 @@ namespace UnityEngine
         private static bool loaded;
 
         // Live components of type T on active objects, in creation order.
-        public static IEnumerable<T> Live<T>() =>
+        internal static IEnumerable<T> Live<T>() =>
             objects.ToArray().Where(o => o.activeInHierarchy).SelectMany(o => o.components.ToArray()).OfType<T>();
 
         // Unloads the open scene: every object is destroyed and time, input, sound and physics start over.
@@ -29,7 +29,6 @@ namespace UnityEngine
             coroutines.Clear();
             toDestroy.Clear();
             loaded = false;
-            Time.time = 0f;
             Time.frameCount = 0;
             AudioSettings.dspTime = 0.0;
             AudioSource.played.Clear();
@@ -76,7 +75,6 @@ namespace UnityEngine
             foreach (Object obj in toDestroy.ToArray()) Remove(obj);
             toDestroy.Clear();
             Input.EndFrame();
-            Time.time += Time.deltaTime;
             Time.frameCount++;
             AudioSettings.dspTime += Time.deltaTime;
         }

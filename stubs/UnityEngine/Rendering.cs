@@ -8,8 +8,8 @@ namespace UnityEngine
 {
     public static class Screen
     {
-        public static int width { get; set; } = 1000;
-        public static int height { get; set; } = 600;
+        public static int width { get; } = 1000;
+        public static int height { get; } = 600;
     }
 
     public class Camera : Behaviour
@@ -51,11 +51,10 @@ namespace UnityEngine
         public Vector4 GetVector(string property) => vectors.TryGetValue(property, out Vector4 v) ? v : default;
     }
 
+    // Holds no pixels.
     public class RenderTexture : Object
     {
-        public int width, height;
-
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+        public RenderTexture(int width, int height, int depth) { }
     }
 
     public static class Graphics
