@@ -60,7 +60,7 @@ namespace UnityEngine
                 m.started = true;
                 Send(m, "Start");
             }
-            foreach (MonoBehaviour m in Live<MonoBehaviour>().Where(m => m.started && m.enabled && !m.IsDead)) Send(m, "Update");
+            foreach (MonoBehaviour m in Live<MonoBehaviour>().Where(m => m.started && m.enabled)) Send(m, "Update");
             foreach (Coroutine c in resuming)
             {
                 if (!c.owner || !c.owner.gameObject.activeInHierarchy || !c.routine.MoveNext()) coroutines.Remove(c);
