@@ -105,7 +105,7 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; this.routine = routine; }
     }
 
-    // Rotation and scale are kept but not applied: a child's world position is its parent's plus its local offset.
+    // Rotation is kept but not applied: a child's world position is its parent's plus its local offset.
     public class Transform : Component
     {
         private Transform _parent;
