@@ -107,7 +107,7 @@ public class JobTests
     {
         ExampleHost host = Play.Start();
         Assert.False(host.scene.doorVisual.activeSelf);
-        host.Do("walk 18 0.51", "wait 1", "interact");
+        host.TakeSocketBattery();
         Assert.Same(host.scene.socketBattery.gameObject, host.scene.carry.GetFollowObject());
         Assert.True(host.scene.doorVisual.activeSelf);
     }

@@ -23,4 +23,7 @@ static class Play
 
     // Carries the free capacity-1 battery into the empty socket and waits for it to dock.
     public static ExampleHost DockFreeBattery(this ExampleHost host) => host.Do("walk 16 0.51", "walk 22 0.51", "wait 60");
+
+    // Takes the capacity-2 battery out of socket 1; the socket offers it from OnTriggerStay2D, one step after Enter.
+    public static ExampleHost TakeSocketBattery(this ExampleHost host) => host.Do("walk 18 0.51", "wait 1", "interact");
 }

@@ -47,7 +47,7 @@ public class RuleTests
         Assert.False(s.emptyHolder.TryGiveBatteryToPlayer(s.player));
         host.Do("interact");
         Assert.Same(s.freeBattery.gameObject, s.emptyHolder.battery);
-        host.Do("wait 60", "walk 18 0.51", "wait 1", "interact", "walk 22 0.51", "wait 2", "interact");
+        host.Do("wait 60").TakeSocketBattery().Do("walk 22 0.51", "wait 2", "interact");
         Assert.Same(s.socketBattery.gameObject, s.carry.GetFollowObject());
         Assert.Same(s.freeBattery.gameObject, s.emptyHolder.battery);
         Assert.False(s.emptyHolder.TryGiveBatteryToPlayer(s.player));
@@ -56,7 +56,7 @@ public class RuleTests
     [Fact]
     public void Door_StaysClosedWhenTheSocketBatteryIsBelowDemand()
     {
-        ExampleHost host = Play.Start().Do("walk 18 0.51", "wait 1", "interact", "walk 16 0.51");
+        ExampleHost host = Play.Start().TakeSocketBattery().Do("walk 16 0.51");
         // Hands full with battery 2: the free battery is not taken.
         Assert.Same(host.scene.socketBattery.gameObject, host.scene.carry.GetFollowObject());
         host.Do("walk 22 0.51", "wait 60", "walk 16 0.51", "walk 18 0.51", "wait 60");
@@ -67,7 +67,7 @@ public class RuleTests
     [Fact]
     public void MagField_CapacityTwoSuspendsGravityAndLiftsAndGravityReturnsAtZeroAndOnExit()
     {
-        ExampleHost host = Play.Start().Do("walk 18 0.51", "wait 1", "interact", "walk 22 0.51", "wait 60", "walk 25.5 0.51", "wait 10");
+        ExampleHost host = Play.Start().TakeSocketBattery().Do("walk 22 0.51", "wait 60", "walk 25.5 0.51", "wait 10");
         ExampleScene s = host.scene;
         Assert.Equal(0f, s.body.gravityScale);
         Assert.True(s.body.velocity.y > 0f);
@@ -102,7 +102,7 @@ public class RuleTests
     [Fact]
     public void Respawn_RestoresSocketsAndBatteriesAndKillsTheMagnetMove()
     {
-        ExampleHost host = Play.Start().DockFreeBattery().Do("walk 18 0.51", "wait 1", "interact", "walk 10 0.51", "mouse 700 25", "left", "hurt 1", "wait 15");
+        ExampleHost host = Play.Start().DockFreeBattery().TakeSocketBattery().Do("walk 10 0.51", "mouse 700 25", "left", "hurt 1", "wait 15");
         ExampleScene s = host.scene;
         Assert.Equal(new Vector2(0f, 0.51f), s.body.position); // no checkpoint yet: the origin
         Assert.False(s.mag.isMoving);
