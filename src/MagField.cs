@@ -138,8 +138,8 @@ public class MagField : ItemBase
         // 5. 容量 2：终极超强磁场
         if (capacity == 2)
         {
-            // 只要进入 v=2 区域，立即锁死压在磁块上方的玩家重力！
-            if (!suspendedBodies.Contains(rb))
+            // 只要进入 v=2 区域，立即锁死压在磁块上方的玩家重力！（容量 1 时已记录、只降了重力的玩家也锁死）
+            if (!suspendedBodies.Contains(rb) || rb.gravityScale != 0f)
             {
                 playerMove.SuspendGravity();
                 suspendedBodies.Add(rb);

@@ -128,6 +128,9 @@ public class JobTests
         Assert.True(host.scene.fieldBeam.activeSelf);
         host.Do("walk 25.5 0.51", "wait 2");
         Assert.Equal(0.75f, host.scene.body.gravityScale);
+        host.scene.freeBattery.capacity = 2; // still inside: the lightened player is now suspended
+        host.Do("wait 2");
+        Assert.Equal(0f, host.scene.body.gravityScale);
     }
 
     [Fact]
