@@ -131,6 +131,10 @@ public class PlayerMag_Rb : MonoBehaviour
     {
         Collider2D other = collision.collider;
 
+        // 撞到任何物体，磁力移动结束，左键可以再次吸引
+        isMoving = false;
+        playerMove.ChangeisMoving(isMoving);
+
         int otherLayer = other.gameObject.layer;
 
         // 如果碰到的是有磁性平台

@@ -223,5 +223,7 @@ public class JobTests
         host.Do("right");
         Assert.Equal(Polarity.S, host.scene.magRb.currentPolarity);
         Assert.Equal(Color.blue, host.scene.player.GetComponent<SpriteRenderer>().color);
+        host.Do("wait 120"); // stopped by the SCube: the move is over and a left click is taken again
+        Assert.False(host.scene.magRb.isMoving);
     }
 }
