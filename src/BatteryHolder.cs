@@ -43,10 +43,10 @@ public class BatteryHolder : ItemBase
         // The player's follow object becomes this socket's battery. GetBattery then resets the
         // player's magnet and drops the follow object.
         battery = followObj;
-        // 【核心修改 1】拾取时大约的消失，由 Battery.GetBattery() 内部逻辑处理
+        // 电池与玩家解绑，由 Battery.GetBattery() 内部逻辑处理
         followObj.GetComponent<Battery>().GetBattery();
 
-        // 【核心修改 2】把新电池接进底座时，强制禁用它的拾取能力！防止 90 度半球误触断开
+        // 把新电池接进底座时，强制禁用它的拾取能力！防止 90 度半球误触断开
         Battery newBatteryScript = battery.GetComponent<Battery>();
         if (newBatteryScript != null)
         {
@@ -111,7 +111,7 @@ public class BatteryHolder : ItemBase
         Vector3 currentPos = battery.transform.position;
         Vector3 targetPosition = targetPos.position; // 这一次获取的是锁定好的绝对坐标
 
-        // 设定一个极小的中心吸附阈值（5厘米），防止接近中心时的图形抖动滑稽
+        // 设定一个极小的中心吸附阈值（5厘米），防止接近中心时的图形抖动
         float finalSnapDistance = 0.05f; 
 
         // 计算当前距离
@@ -125,14 +125,14 @@ public class BatteryHolder : ItemBase
         }
         else
         {
-            // 还没进章门去，或者是玩家正在拿玩，电池持续受磁力向中心移动
+            // 还没到位，电池持续受磁力向中心移动
             battery.transform.position = Vector3.Lerp(
                 currentPos,
                 targetPosition,
                 followSpeed * Time.deltaTime
             );
 
-            // 只要没进咬合区间（吸附距离之外），状态就视为“未完全放至”
+            // 只要没进咬合区间（吸附距离之外），状态就视为“未完全放置”
             batteryDocked = false;
         }
     }
@@ -200,12 +200,12 @@ public class BatteryHolder : ItemBase
 
         PlayerFollowObjectsManager followObjectsManager = player.GetComponent<PlayerFollowObjectsManager>();
         if (followObjectsManager == null) return false;
-        if (followObjectsManager.GetFollowObject() != null) return false; // 见好就收，防异空间拷贝
+        if (followObjectsManager.GetFollowObject() != null) return false; // 玩家手里已有物体
 
         Battery batteryScript = battery.GetComponent<Battery>();
         if (batteryScript == null) return false;
 
-        // 【电池底座模式锁】允许电池被再次拾取
+        // 允许电池被再次拾取
         batteryScript.SetPickupEnabled(true);
         
         // 发放电池

@@ -75,7 +75,7 @@ public class MagField : ItemBase
 
         if (rb == null || playerMove == null) return;
 
-        // 1. 如果没隔着磁场，强行解放压在它上面的玩家
+        // 1. 如果底座没有电池（没有磁场），解放悬空的玩家
         if (holder == null || holder.battery == null)
         {
             if (suspendedBodies.Contains(rb))
@@ -147,7 +147,7 @@ public class MagField : ItemBase
 
             if (polarity == currentPolarity)
             {
-                // 同向：产生强大向上推力（乘以质量，将质量体积在离心理阻力上抹平，确保绝对可飞）
+                // 同向：产生强大向上推力（乘以质量，抵消质量差异，确保一定能飞起）
                 rb.AddForce(Vector2.up * (rb.mass * superUpForce), ForceMode2D.Force);
             }
             else

@@ -21,7 +21,7 @@ public class Messager : MonoBehaviour
         {
             Events[messageType] = new List<MessageReceiver>();
         }
-        // 强制转言接收到参数后传递给强类型方法
+        // 强制转换接收到的参数后传递给强类型方法
         Events[messageType].Add(new MessageReceiver(receiver, o => handler((TMessage)o)));
     }
 

@@ -21,7 +21,7 @@ public class ObItemMagUp : ItemBase
         // 改变当前的状态色
         magComp.UpdateMagnetColor();
 
-        // 3. 销毁这个道具
+        // 2. 销毁这个道具
         Destroy(gameObject);
     }
     public override void OnPlayerRespawn()

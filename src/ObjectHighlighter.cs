@@ -29,7 +29,7 @@ public class ObjectHighlighter : MonoBehaviour
     }
 
     /// <summary>
-    /// 关闭高亮并寄回原本的原生材质
+    /// 关闭高亮并换回原本的原生材质
     /// </summary>
     public void DisableHighlight()
     {

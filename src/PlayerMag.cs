@@ -199,7 +199,7 @@ public class PlayerMag : MonoBehaviour
 
     }
 
-    // 304: obseleted
+    // 已弃用
     private void OnCollisionStay2D(Collision2D collision)
     {
 
@@ -499,7 +499,7 @@ public class PlayerMag : MonoBehaviour
         // 如果前方有障碍物
         if (hit.collider != null)
         {
-            // 以被阻挡的物体中心为参考点，计算当前点物体想要移动的距离与被阻挡物体之间长度（补上敌方方块的大小）
+            // 以被阻挡的物体中心为参考点，计算当前点物体想要移动的距离与被阻挡物体之间长度（补上对方方块的大小）
             float allowedDist = hit.distance - collisionCompensation;
 
             // 如果玩家已经太靠近障碍物（贴脸），则不移动
@@ -695,7 +695,7 @@ public class PlayerMag : MonoBehaviour
         // Mask02. Switch only matches no branch and leaves the bools as they were.
         if (_animator == null) return;
 
-        // 10 无能力：默认贴图
+        // 00 无能力：默认贴图
         if (!canSwitchWorld && !canSlow)
         {
             _animator.SetBool("IsMask01", false);
@@ -744,7 +744,7 @@ public class PlayerMag : MonoBehaviour
         rb.isKinematic = false;
 
         var move = GetComponent<PlayerMove>();
-        // 输入比较稳定
+        // 恢复输入
         if (move)
         {
             move.ChangeisMoving(false);

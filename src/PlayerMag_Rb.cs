@@ -153,7 +153,7 @@ public class PlayerMag_Rb : MonoBehaviour
 
     }
 
-    // 304: obseleted
+    // 已弃用
     private void OnCollisionStay2D(Collision2D collision)
     {
 

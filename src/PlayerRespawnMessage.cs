@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public class PlayerRespawnMessage
 {
-    // 纯粹作为信号过载，暂不必加携带数据
+    // 纯粹作为信号，暂不必携带数据
 }
