@@ -70,7 +70,7 @@ public class Battery : ItemBase
     /// Releases the player by flagging PlayerMag for reset and clearing the follow object. It does
     /// nothing if playerMag was never set, so a repeated call is harmless.
     /// </summary>
-    public void GetBattery()
+    public void ReleaseFromPlayer()
     {
         // 重置电磁场范围
         if (playerMag == null) return;
@@ -105,7 +105,7 @@ public class Battery : ItemBase
         Collider2D col = GetComponent<Collider2D>();
         if (col != null) col.enabled = oriCanBePickedUp;
         // 取消玩家的跟随对象
-        GetBattery();
+        ReleaseFromPlayer();
         // 停止运动
         Rigidbody2D rb = GetComponent<Rigidbody2D>();
         // Velocity is cleared after the pose is restored, so leftover momentum cannot carry the

@@ -40,11 +40,11 @@ public class BatteryHolder : ItemBase
         GameObject followObj = followObjectsManager.GetFollowObject();
         if (followObj == null) return;
         
-        // The player's follow object becomes this socket's battery. GetBattery then resets the
-        // player's magnet and drops the follow object.
+        // The player's follow object becomes this socket's battery. ReleaseFromPlayer then resets
+        // the player's magnet and drops the follow object.
         battery = followObj;
-        // 电池与玩家解绑，由 Battery.GetBattery() 内部逻辑处理
-        followObj.GetComponent<Battery>().GetBattery();
+        // 电池与玩家解绑，由 Battery.ReleaseFromPlayer() 内部逻辑处理
+        followObj.GetComponent<Battery>().ReleaseFromPlayer();
 
         // 把新电池接进底座时，强制禁用它的拾取能力！防止 90 度半球误触断开
         Battery newBatteryScript = battery.GetComponent<Battery>();
@@ -83,7 +83,7 @@ public class BatteryHolder : ItemBase
             {
                 // Any player still holding the original battery is released before the battery is
                 // locked into the socket.
-                batteryScript.GetBattery();
+                batteryScript.ReleaseFromPlayer();
                 batteryScript.SetPickupEnabled(false);
             }
         } else {

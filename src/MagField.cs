@@ -126,10 +126,10 @@ public class MagField : ItemBase
                     suspendedBodies.Remove(rb);
                 }
 
-                float antiFloatFactor = 0.3f; // 飘浮微飞系数 (0 ~ 0.5 较合适)
+                float floatFactor = 0.3f; // 飘浮微飞系数 (0 ~ 0.5 较合适)
                 // This force points against Physics2D.gravity, lifting 30% of the body's weight. With
                 // mass 1, scale 1 and default gravity, that is about 2.94 N upward.
-                Vector2 neutralizeForce = -Physics2D.gravity * rb.gravityScale * rb.mass * antiFloatFactor;
+                Vector2 neutralizeForce = -Physics2D.gravity * rb.gravityScale * rb.mass * floatFactor;
                 rb.AddForce(neutralizeForce, ForceMode2D.Force);
             }
             return;

@@ -59,8 +59,8 @@ public class MagneticBlockVisual : MonoBehaviour
         }
 
         // N 为 true，S 为 false
-        bool boolVal = (currentPolarity == Polarity.N);
+        bool isN = (currentPolarity == Polarity.N);
         
-        _animator.SetBool(animParamName, boolVal);
+        _animator.SetBool(animParamName, isN);
     }
 }

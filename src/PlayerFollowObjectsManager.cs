@@ -11,7 +11,7 @@ public class PlayerFollowObjectsManager : MonoBehaviour
     public Transform targetPos;
 
     // 当前跟随的对象
-    private GameObject battery;
+    private GameObject followObject;
 
     // 跟随移动速度，值越大移动越快
     public float followSpeed = 5f;
@@ -20,7 +20,7 @@ public class PlayerFollowObjectsManager : MonoBehaviour
     public bool SetFollowObject(GameObject obj)
     {
         // 如果已经有对象在跟随，并且要设置的和当前的都不是空，就直接返回设置失败
-        if (battery != null && obj != null)
+        if (followObject != null && obj != null)
         {
             // Only a second non-null object is refused. Passing null always succeeds and empties
             // the slot.
@@ -28,21 +28,21 @@ public class PlayerFollowObjectsManager : MonoBehaviour
         }
 
         // 设置成功就记录对象
-        battery = obj;
+        followObject = obj;
         return true;
     }
 
     // 获取跟随对象（应用场景：扔出）
     public GameObject GetFollowObject()
     {
-        return battery;
+        return followObject;
     }
 
     // 每一帧检查并移动
     private void Update()
     {
         // 没有物体就不处理
-        if (battery == null) return;
+        if (followObject == null) return;
 
         // 调用移动方法
         Follow();
@@ -55,8 +55,8 @@ public class PlayerFollowObjectsManager : MonoBehaviour
         if (targetPos == null) return;
 
         // 用线性插值平滑移动过去
-        battery.transform.position = Vector3.Lerp(
-            battery.transform.position,      // 当前位置
+        followObject.transform.position = Vector3.Lerp(
+            followObject.transform.position,      // 当前位置
             targetPos.position,  // 目标位置
             followSpeed * Time.deltaTime // 每帧移动比例
         );

@@ -472,13 +472,13 @@ public class PlayerMag : MonoBehaviour
         // The push uses the dominant axis from player to cube centre, and the move goes the other
         // way. A cube at (+2, +0.5) gives right, so the player moves left. Equal axes pick the
         // vertical.
-        Vector2 dirToPlayer = (Vector2)sourceCube.bounds.center - fromPos;
+        Vector2 dirToCube = (Vector2)sourceCube.bounds.center - fromPos;
         // 取主轴方向
         Vector2 pushDir;
-        if (Mathf.Abs(dirToPlayer.x) > Mathf.Abs(dirToPlayer.y))
-            pushDir = dirToPlayer.x > 0 ? Vector2.right : Vector2.left;
+        if (Mathf.Abs(dirToCube.x) > Mathf.Abs(dirToCube.y))
+            pushDir = dirToCube.x > 0 ? Vector2.right : Vector2.left;
         else
-            pushDir = dirToPlayer.y > 0 ? Vector2.up : Vector2.down;
+            pushDir = dirToCube.y > 0 ? Vector2.up : Vector2.down;
 
         // 计算推送方向（这里设定向N极反方向推送)
         Vector2 moveDir = -pushDir;
@@ -614,7 +614,7 @@ public class PlayerMag : MonoBehaviour
             return;
         }
 
-        battery.GetBattery();
+        battery.ReleaseFromPlayer();
         // 重新允许拾取
         battery.SetPickupEnabled(true);
     }
@@ -759,7 +759,7 @@ public class PlayerMag : MonoBehaviour
                 Battery battery = followed.GetComponent<Battery>();
                 if(battery != null){
                    // A carried battery is let go on respawn rather than kept.
-                   battery.GetBattery();  // 清除物体的跟随状态
+                   battery.ReleaseFromPlayer();  // 清除物体的跟随状态
                 }
 
             }
