@@ -30,8 +30,8 @@ public class Battery : ItemBase
     /// </summary>
     private void Awake()
     {
-        oriPosition = this.transform.position;
-        oriEulerAngles = this.transform.eulerAngles;
+        oriPosition = transform.position;
+        oriEulerAngles = transform.eulerAngles;
         oriCanBePickedUp = canBePickedUp;
     }
     public override void Effect(GameObject player)

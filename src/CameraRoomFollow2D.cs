@@ -13,7 +13,7 @@ public class CameraRoomFollow2D : MonoBehaviour
     public float roomHeight = 14f;
     public float moveDuration = 0.5f;
 
-    public Vector2 roomOrigin = new Vector2(0f, 0f);
+    public Vector2 roomOrigin = Vector2.zero;
 
     private bool isMoving = false;
     private int currentRoomXIndex;

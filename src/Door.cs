@@ -65,12 +65,8 @@ public class Door : ItemBase
             return false;
         }
 
-        int currentCap = batteryScript.capacity;
-        
         // 4. 仅当当前电池容量值 >= 目标所需的特定容量时开门
-        bool hasPower = currentCap >= demandBatteryCapacity;
-        
-        return hasPower;
+        return batteryScript.capacity >= demandBatteryCapacity;
     }
 
     private void OpenDoor()

@@ -56,7 +56,7 @@ public class PlayerLifeAndReset : MonoBehaviour
         currentHealth = maxHealth;
 
         // 发送 重生 消息
-        Messager.Send<PlayerRespawnMessage>(new PlayerRespawnMessage());
+        Messager.Send(new PlayerRespawnMessage());
 
         
     }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
+using UnityEngine.InputSystem;
 
 /// <summary>
 /// Magnet movement. In N polarity the player pulls toward S cubes in range and pushes off an N cube
@@ -114,13 +115,12 @@ public class PlayerMag : MonoBehaviour
         playerMove = GetComponent<PlayerMove>();
 
         // ===== 获取玩家碰撞体大小（自动读取，精准）=====
-        BoxCollider2D boxCol = GetComponent<BoxCollider2D>();
         // The radius is the larger half-extent. A size of (1, 2) gives halfWidth 0.5, halfHeight 1
         // and radius 1. With neither collider, the defaults 0.4 and 0.5 stay.
-        if (boxCol != null)
+        if (playerCol != null)
         {
-            playerHalfWidth = boxCol.size.x * 0.5f;
-            playerHalfHeight = boxCol.size.y * 0.5f;
+            playerHalfWidth = playerCol.size.x * 0.5f;
+            playerHalfHeight = playerCol.size.y * 0.5f;
             playerRadius = Mathf.Max(playerHalfWidth, playerHalfHeight); // 兼容原有逻辑
         }
         else
@@ -146,7 +146,7 @@ public class PlayerMag : MonoBehaviour
         UpdateMaskAnimations();
 
         // 注册玩家重生消息监听
-        Messager.Register<PlayerRespawnMessage>(this, (PlayerRespawnMessage _) => { OnPlayerRespawn(); });
+        Messager.Register<PlayerRespawnMessage>(this, _ => OnPlayerRespawn());
 
         // 玩家出生立刻通知世界开始运行
         if (WorldStateManager.Instance != null)
@@ -345,9 +345,8 @@ public class PlayerMag : MonoBehaviour
         Vector2 fromPos = rb.position;
         // The aim is the target's transform position, not its bounds centre. Offsets under 0.01
         // units (squared 0.0001) count as no direction.
-        Vector2 dir = (new Vector2(clickedTarget.gameObject.transform.position.x, clickedTarget.gameObject.transform.position.y) - fromPos).sqrMagnitude > 0.0001f
-            ? (new Vector2(clickedTarget.gameObject.transform.position.x, clickedTarget.gameObject.transform.position.y) - fromPos).normalized
-            : Vector2.zero;
+        Vector2 toTarget = (Vector2)clickedTarget.transform.position - fromPos;
+        Vector2 dir = toTarget.sqrMagnitude > 0.0001f ? toTarget.normalized : Vector2.zero;
 
         // 如果方向无效，直接结束
         if (dir == Vector2.zero)
@@ -400,7 +399,6 @@ public class PlayerMag : MonoBehaviour
         // 根据距离计算移动时间
         float time = dist / attractSpeed;
 
-        int overlapMask = groundLayer | sCubeLayer | nCubeLayer;
 
         // 开始移动
         attractTween = DOTween.To(
@@ -417,7 +415,7 @@ public class PlayerMag : MonoBehaviour
             .OnUpdate(() =>
             {
                 // 移动过程中检查是否被阻挡（防穿透）
-                Collider2D blocker = Physics2D.OverlapCircle(rb.position, playerRadius, overlapMask);
+                Collider2D blocker = Physics2D.OverlapCircle(rb.position, playerRadius, obstacleMask);
                 // 碰到的物体不为空，且碰到的物体不为初始配置时的物体(会导致误碰)
                 
                 if (blocker != null && blocker != clickedTarget && blocker != targetCol)
@@ -437,7 +435,7 @@ public class PlayerMag : MonoBehaviour
                 if (!isMoving) return;
                 // A 0.9 radius means that only a real overlap with the target counts as success.
                 // The body and input are released either way.
-                Collider2D overlap = Physics2D.OverlapCircle(rb.position, playerRadius * 0.9f, overlapMask);
+                Collider2D overlap = Physics2D.OverlapCircle(rb.position, playerRadius * 0.9f, obstacleMask);
                 if (overlap != null)
                 {
                     if (overlap == clickedTarget || overlap == targetCol)
@@ -527,7 +525,6 @@ public class PlayerMag : MonoBehaviour
         Vector2 repelFinalPos = fromPos + moveDir * finalMoveDist;
         // 运行时间
         float time = finalMoveDist / repelSpeed;
-        int overlapMask = groundLayer | sCubeLayer | nCubeLayer;
         // 开始移动
         repelTween = DOTween.To(
             () => rb.position,
@@ -540,7 +537,7 @@ public class PlayerMag : MonoBehaviour
         .OnUpdate(() =>
         {
             // 移动过程中检查是否被阻挡（防穿透）
-            Collider2D blocker = Physics2D.OverlapCircle(rb.position, playerRadius, overlapMask);
+            Collider2D blocker = Physics2D.OverlapCircle(rb.position, playerRadius, obstacleMask);
             // 碰到的物体不为空，且碰到的物体不为初始配置时的物体(会导致误碰)
             
             if (blocker != null && blocker != sourceCube)
@@ -594,7 +591,7 @@ public class PlayerMag : MonoBehaviour
     /// Acts only on the performed phase. The carried object is released through Battery; one
     /// without a Battery component stays carried.
     /// </summary>
-    public void Drop(UnityEngine.InputSystem.InputAction.CallbackContext context)
+    public void Drop(InputAction.CallbackContext context)
     {
         if (!context.performed)
         {
@@ -602,7 +599,7 @@ public class PlayerMag : MonoBehaviour
         }
 
         // 如果已经有物体，再按则取消跟随，丢弃物体
-        GameObject obj = this.GetComponent<PlayerFollowObjectsManager>().GetFollowObject();
+        GameObject obj = GetComponent<PlayerFollowObjectsManager>().GetFollowObject();
         if (obj == null)
         {
             return;
@@ -619,16 +616,14 @@ public class PlayerMag : MonoBehaviour
         battery.SetPickupEnabled(true);
     }
 
-    public void OnMagAction(UnityEngine.InputSystem.InputAction.CallbackContext context)
+    public void OnMagAction(InputAction.CallbackContext context)
     {
         // While a tween runs, magnet clicks are ignored.
         if (!context.performed || isMoving) return;
-        {
-            HandleLeftClick();
-        }
+        HandleLeftClick();
     }
 
-    public void OnSwitchPolarity(UnityEngine.InputSystem.InputAction.CallbackContext context)
+    public void OnSwitchPolarity(InputAction.CallbackContext context)
     {
         if (!context.performed) return;
 
@@ -663,7 +658,7 @@ public class PlayerMag : MonoBehaviour
 
     // 添加交互的接口
     /// 处理交互输入
-    public void OnInteract(UnityEngine.InputSystem.InputAction.CallbackContext context)
+    public void OnInteract(InputAction.CallbackContext context)
     {
         if (!context.performed) return;
 

@@ -81,11 +81,10 @@ public class PlayerMag_Rb : MonoBehaviour
         playerMove = GetComponent<PlayerMove>();
 
         // ===== 获取玩家碰撞体大小（自动读取，精准）=====
-        BoxCollider2D boxCol = GetComponent<BoxCollider2D>();
-        if (boxCol != null)
+        if (playerCol != null)
         {
-            playerHalfWidth = boxCol.size.x * 0.5f;
-            playerHalfHeight = boxCol.size.y * 0.5f;
+            playerHalfWidth = playerCol.size.x * 0.5f;
+            playerHalfHeight = playerCol.size.y * 0.5f;
             // The radius is the larger half-extent, e.g. a size of (1, 2) gives radius 1.
             playerRadius = Mathf.Max(playerHalfWidth, playerHalfHeight); // 兼容原有逻辑
         }
