@@ -399,7 +399,6 @@ public class PlayerMag : MonoBehaviour
         // 根据距离计算移动时间
         float time = dist / attractSpeed;
 
-
         // 开始移动
         attractTween = DOTween.To(
 
